@@ -72,9 +72,9 @@ test('drags in a stand-in for Internet Explorer', async () => {
 	const calls = [];
 	const ctx = vm.createContext({
 		event: { x: 0 }, cbA: (v) => calls.push('A' + v), cbB: (v) => calls.push('B' + v),
-		document: { getElementById: (id) => elements[id] || (elements[id] = {
-			value: (element(html, id).match(/value="([^"]*)"/) || [])[1],
-			style: { width: (element(html, id).match(/WIDTH:(\w+)/) || [])[1], posLeft: +(element(html, id).match(/LEFT:(\d+)px/) || [0, 0])[1] },
+		document: { getElementById: (id, tag = element(html, id)) => elements[id] || (elements[id] = {
+			value: (tag.match(/value="([^"]*)"/) || [])[1],
+			style: { width: (tag.match(/WIDTH:(\w+)/) || [])[1], posLeft: +(tag.match(/LEFT:(\d+)px/) || [0, 0])[1] },
 		}) },
 	});
 	for (const [, script] of html.matchAll(/<script>(.*?)<\/script>/g)) vm.runInContext(script, ctx);
@@ -100,8 +100,8 @@ test('drags in a stand-in for Internet Explorer', async () => {
 });
 
 test('refuses a CurrentValue out of range or never set, and a SliderWidth that is no width', async () => {
-	for (const [page, message] of [['Over.aspx', 'CurrentValue cannot be greater than MaxValue and less than MinValue'],
-		['Unset.aspx', 'CurrentValue cannot be greater than MaxValue and less than MinValue'], ['Wide.aspx', 'Invalid value specified for SliderWidth']]) {
+	const outOfRange = 'CurrentValue cannot be greater than MaxValue and less than MinValue';
+	for (const [page, message] of [['Over.aspx', outOfRange], ['Unset.aspx', outOfRange], ['Wide.aspx', 'Invalid value specified for SliderWidth']]) {
 		const res = await fetch(url(page));
 		assert.strictEqual(res.status, 500, page);
 		assert.ok((await res.text()).includes(message), page);
