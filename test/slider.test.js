@@ -12,7 +12,8 @@ const pages = {
 	'Look.aspx': tag('id="S" MinValue="-10" MaxValue="10" CurrentValue="0" SliderHeight="20px" ScaleBgImageURL="bg.gif" ScaleBgColor="red" ValueLabelClass="lbl" MiddleTextClass="mid" SliderBorderColor="blue" SliderBorderSize="2"'),
 	'Two.aspx': tag('id="A" SliderWidth="200px" CurrentValue="50" OnChangeClientCallBack="cbA"') + tag('id="B" SliderWidth="200px" CurrentValue="50" OnChangeClientCallBack="cbB"'),
 	'Over.aspx': tag('id="S" CurrentValue="150"'),
-	'Unset.aspx': tag('id="S"'),
+	'Unset.aspx': tag('id="S" MinValue="-10" MaxValue="10"'),
+	'Set.aspx': '<script runat="server">void Page_Load(object s, EventArgs e) { S.CurrentValue = 25; }</script>' + tag('id="S"'),
 	'Wide.aspx': tag('id="S" SliderWidth="wide" CurrentValue="50"'),
 };
 let server;
@@ -32,6 +33,12 @@ before(async () => {
 after(() => { process.kill(-server.pid, 'SIGTERM'); fs.rmSync(site, { recursive: true, force: true }); });
 
 const get = async (page) => (await fetch(url(page))).text();
+const postBack = async (page, changes = {}) => {
+	const form = new URLSearchParams();
+	for (const [, name, value] of (await get(page)).matchAll(/<input[^>]*name="([^"]+)"[^>]*value="([^"]*)"/g)) form.set(name, value);
+	for (const [name, value] of Object.entries(changes)) form.set(name, value);
+	return (await fetch(url(page), { method: 'POST', body: form })).text();
+};
 const element = (html, id) => (html.match(new RegExp(`<\\w+[^>]*\\sid="${id}"[^>]*>`)) || [''])[0];
 
 test('shows the slider', async () => {
@@ -52,18 +59,21 @@ test('shows the slider', async () => {
 	assert.match(element(look, 'S_tblMain'), /borderColor="blue"/i);
 	assert.match(element(look, 'S_tblMain'), /border="2"/);
 	assert.match(element(look, 'S_imgSlider'), /LEFT:92px/);
+
+	const unset = await get('Unset.aspx');
+	assert.match(element(unset, 'S_TextBox1'), /value="-10"/);
+	assert.match(element(unset, 'S_imgSlider'), /LEFT:0px/);
 });
 
 test('posts back the value and the marker', async () => {
-	const html = await get('Default.aspx');
-	const form = new URLSearchParams();
-	for (const [, name, value] of html.matchAll(/<input[^>]*name="([^"]+)"[^>]*value="([^"]*)"/g)) form.set(name, value);
-	form.set('Slider1$TextBox1', '73');
-	form.set('Slider1$txtSliderPos', '134');
-	const back = await (await fetch(url('Default.aspx'), { method: 'POST', body: form })).text();
+	const back = await postBack('Default.aspx', { 'Slider1$TextBox1': '73', 'Slider1$txtSliderPos': '134' });
 	assert.match(back, /id="lblValue">73</);
 	assert.match(element(back, 'Slider1_imgSlider'), /LEFT:134px/);
 	assert.match(element(back, 'Slider1_TextBox1'), /value="73"/);
+
+	const set = await postBack('Set.aspx');
+	assert.match(element(set, 'S_imgSlider'), /LEFT:46px/);
+	assert.match(element(set, 'S_txtSliderPos'), /value="46"/);
 });
 
 test('drags in a stand-in for Internet Explorer', async () => {
@@ -99,9 +109,8 @@ test('drags in a stand-in for Internet Explorer', async () => {
 	assert.deepStrictEqual(state('B'), [92, '50', '92']);
 });
 
-test('refuses a CurrentValue out of range or never set, and a SliderWidth that is no width', async () => {
-	const outOfRange = 'CurrentValue cannot be greater than MaxValue and less than MinValue';
-	for (const [page, message] of [['Over.aspx', outOfRange], ['Unset.aspx', outOfRange], ['Wide.aspx', 'Invalid value specified for SliderWidth']]) {
+test('refuses a CurrentValue out of range, and a SliderWidth that is no width', async () => {
+	for (const [page, message] of [['Over.aspx', 'CurrentValue cannot be greater than MaxValue and less than MinValue'], ['Wide.aspx', 'Invalid value specified for SliderWidth']]) {
 		const res = await fetch(url(page));
 		assert.strictEqual(res.status, 500, page);
 		assert.ok((await res.text()).includes(message), page);
